@@ -1,0 +1,28 @@
+// WARNING
+//
+// This file has been generated automatically by Xamarin Studio from the outlets and
+// actions declared in your storyboard file.
+// Manual changes to this file will not be maintained.
+//
+using Foundation;
+using System;
+using System.CodeDom.Compiler;
+using UIKit;
+
+namespace Proxy.Mono.IOS.Master
+{
+	[Register ("HelpScreen")]
+	partial class HelpScreen
+	{
+		[Outlet]
+		UIKit.UIWebView WebContentView { get; set; }
+
+
+		[Action ("CloseButton:")]
+		partial void CloseButton (Foundation.NSObject sender);
+		
+		void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

@@ -1,0 +1,83 @@
+using System;
+using Foundation;
+using UIKit;
+
+namespace Proxy.Mono.IOS.Master
+{
+	/// <summary>
+	/// Lists recent hosts; selecting a row opens the session through the parent navigation
+	/// controller.
+	/// </summary>
+	[Register("RecentHostsTableViewController")]
+	public class RecentHostsTableViewController : UITableViewController
+	{
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+
+			RefreshTable();
+		}
+
+		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+		{
+			RemoteControlSessionInfo SelectedSession;
+			// Reads the host under the shared list's lock, so a concurrent change cannot alter the
+			// list during the read.
+			lock (AppDelegate.RecentHosts)
+			{
+				SelectedSession = AppDelegate.RecentHosts[indexPath.Row];
+			}
+
+			((RecentHostsNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
+		}
+
+		public override void ViewDidAppear(bool animated)
+		{
+			base.ViewDidAppear(animated);
+			// Adds an observer on every appearance, so one activation can refresh the table more
+			// than once.
+			UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
+		}
+
+		public void ApplicationBecameActiveAction(NSNotification Notification)
+		{
+			RefreshTable();
+		}
+
+		/// <summary>
+		/// Deletes under the lock, then reloads the table on the main thread.
+		/// </summary>
+		public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
+		{
+			switch (editingStyle)
+			{
+				case UITableViewCellEditingStyle.Delete:
+					lock (AppDelegate.RecentHosts)
+					{
+						AppDelegate.RemoveRecentHost(AppDelegate.RecentHosts[indexPath.Row]);
+					}
+					RefreshTable();
+					break;
+			}
+		}
+
+		private void RefreshTable()
+		{
+			InvokeOnMainThread(delegate
+			{
+				TableView.ReloadData();
+			});
+		}
+
+		[Action("EnterEditMode:")]
+		private void EnterEditMode(NSObject sender)
+		{
+			// Flips the table between editing and normal mode.
+			TableView.SetEditing(!TableView.Editing, true);
+		}
+
+		private void ReleaseDesignerOutlets()
+		{
+		}
+	}
+}
