@@ -4,34 +4,35 @@ using UIKit;
 using Foundation;
 using CoreGraphics;
 using ObjCRuntime;
-using Xamarin;
 
 using System.Net.Sockets;
 
-using ProxyPort.Configuration;
-
 namespace Proxy.Mono.IOS.Master
 {
-    [Register("ConfigurationSplitViewController")]
-    public class ConfigurationSplitViewController : UISplitViewController
-    {
-        public override void ViewDidLoad()
-        {
-            // A new delegate object is set before base loading so the split view uses it from the
-            // start.
-            Delegate = new SplitViewDelegate();
-            base.ViewDidLoad();
-        }
+	public partial class ConfigurationSplitViewController : UISplitViewController
+	{
+		#region Overides
+		public override void ViewDidLoad ()
+		{
+			// A new delegate object is set before base loading so the split view uses it from the
+			// start.
+			Delegate = new SplitViewDelegate();
+			// Pass along
+			base.ViewDidLoad ();
+		}
+		#endregion
 
-        void ReleaseDesignerOutlets()
-        {
-        }
+		#region Protected/Private Methods
+		/// <summary>
+		/// Assigned to the split view in ViewDidLoad.
+		/// </summary>
+		private class SplitViewDelegate : UISplitViewControllerDelegate
+		{
+			public SplitViewDelegate ()
+			{
 
-        class SplitViewDelegate : UISplitViewControllerDelegate
-        {
-            public SplitViewDelegate()
-            {
-            }
-        }
-    }
+			}
+		}
+		#endregion
+	}
 }

@@ -1,122 +1,147 @@
 using System;
-
-using UIKit;
 using Foundation;
-using CoreGraphics;
-using Xamarin;
+using UIKit;
+using Languages;
+using Logging;
+using System.Text;
+using ProxyPortable;
 
-using System.Net.Sockets;
-
-using ProxyPort.Diagnostics;
-using ProxyPort.IOS.Configuration;
+using Proxy.Mono.IOS.Globals;
 
 namespace Proxy.Mono.IOS.Master
 {
-	[Register("CredentialsManagementViewController")]
-	partial class CredentialsManagementViewController : UITableViewController
+	public partial class CredentialsManagementViewController : UITableViewController
 	{
-		/// <summary>
-		/// Fills the two sign-in labels once; the full credential list is refreshed on each
-		/// appearance instead.
-		/// </summary>
-		public override void ViewDidLoad()
+		#region Override Methods
+		public override void ViewDidLoad ()
 		{
-            UpdateDisplay();
-        }
-
-		public override void ViewDidAppear(bool animated)
-		{
-            base.ViewDidAppear(animated);
-            // Runs on every appearance, so credentials added on another screen show up when
-            // returning here.
-            DumpCredentials();
+			base.ViewDidLoad ();
 		}
 
+		public override void ViewDidAppear (Boolean animated)
+		{
+			// Pass along
+			base.ViewDidAppear (animated);
+
+			// Update the display
+			UpdateDisplay ();
+		}
+		#endregion
+
+		#region Private Methods
+		/// <summary>
+		/// The header columns assume fixed widths: 12 for the type, 29 for the host, 36 for the
+		/// path. Longer values are not truncated and push the name column right.
+		/// </summary>
 		private void DumpCredentials()
-        {
-            // Cleared first because the loop appends, otherwise entries from the previous visit
-            // would repeat.
-            CredentialsDisplay.Text = "";
+		{
+			// Add the header
+			StringBuilder Credentials = new StringBuilder();
+			Credentials.AppendLine("Cached cookies:");
+			Credentials.AppendLine("   Type         Hostname                   Domain/Path                         Name");
+			Credentials.AppendLine("---------------------------------------------------------------------------------------------------------");
+			foreach(NSHttpCookie Cookie in Config.HttpCookieStore.Cookies)
+			{
+				// A cookie whose port list is null or any other value is reported as Basic; the
+				// port list field is reused here as an auth-type marker.
+				string Type = "Basic       ";
+				if(Cookie.PortListString != null)
+				{
+					switch(Cookie.PortListString)
+					{
+						case DConstants.FormsAuthTypeString:
+							Type = "Forms       ";
+							break;
+						case DConstants.TOTPTypeString:
+							Type = "TOTP        ";
+							break;
 
-            CredentialCollection Diagnose = CurrentCredentialSet.DumpCredentials();
+					}
+				}
 
-            foreach (Credential Current in Diagnose)
-            {
-                // One line per credential in the form "id (type)"; an empty collection leaves the
-                // view blank.
-                CredentialsDisplay.Text += Current.CredentialId + " (" + Current.CredentialType + ")\n";
-            }
-            // Asks for the redraw on the main thread, where UIKit views must be updated.
-            CredentialsDisplay.PerformSelector(new ObjCRuntime.Selector("setNeedsDisplay"), Foundation.NSThread.MainThread, null, false);
-        }
+				string Hostname;
+				// Compares against an empty string only; a null Domain or Path would make PadRight
+				// throw.
+				if(Cookie.Domain == String.Empty)
+				{
+					Hostname = "(none)";
+				}
+				else
+				{
+					Hostname = Cookie.Domain;
+				}
 
-        private void UpdateDisplay()
-        {
-            // Guid.Empty marks "no sign-in stored" and shows as an empty label instead of a row of
-            // zeros.
-            if (GatewayCredentialId != Guid.Empty)
-            {
-                GatewayCredentialsInfoDisplay.Text = GatewayCredentialId.ToString();
-            }
-            else
-            {
-                GatewayCredentialsInfoDisplay.Text = "";
-            }
+				string DomainOrPath;
+				if(Cookie.Path == String.Empty)
+				{
+					DomainOrPath = "(none)";
+				}
+				else
+				{
+					DomainOrPath = Cookie.Path;
+				}
 
-            if (WebConsoleCredentialId != Guid.Empty)
-            {
-                WebConsoleCredentialsInfoDisplay.Text = WebConsoleCredentialId.ToString();
-            }
-            else
-            {
-                WebConsoleCredentialsInfoDisplay.Text = "";
-            }
-        }
+				Credentials.AppendLine(Type + Hostname.PadRight(29) + DomainOrPath.PadRight(36) + Cookie.Name);
+			}
 
-        [Outlet]
-        UITextView CredentialsDisplay { get; set; }
+			// Display it
+			CredentialsDisplay.Text = Credentials.ToString();
+		}
 
-        [Outlet]
-        UILabel GatewayCredentialsInfoDisplay { get; set; }
+		// Updates the UI to show what is cached in memory
+		private void UpdateDisplay()
+		{
+			// Dump the credentials
+			DumpCredentials();
 
-        [Outlet]
-        UILabel WebConsoleCredentialsInfoDisplay { get; set; }
-        
-        [Action("ClearGatewayCredentialsAction:")]
-        void ClearGatewayCredentialsAction(NSObject sender)
-        {
-            // Clearing means setting the id to Guid.Empty; the label is refreshed right away to
-            // match.
-            GatewayCredentialId = Guid.Empty;
-            UpdateDisplay();
-        }
+			// See if we have gateway credentials
+			GatewayCredentialsInfoDisplay.Text = CDataCache.CredentialsCached(PlatformServices.Current.GetServer().RemoteProxyHostname)?
+				Languages.Proxy.CredentialsCached : Languages.Proxy.CredentialsNoneCached;
 
-        [Action("ClearWebConsoleCredentialsAction:")]
-        void ClearWebConsoleCredentialsAction(NSObject sender)
-        {
-            WebConsoleCredentialId = Guid.Empty;
-            UpdateDisplay();
-        }
+			// See if we have web console credentials
+			WebConsoleCredentialsInfoDisplay.Text = CDataCache.CredentialsCached(PlatformServices.Current.GetServer().WebConsoleHostname)?
+				Languages.Proxy.CredentialsCached : Languages.Proxy.CredentialsNoneCached;
+		}
+		#endregion
 
-        void ReleaseDesignerOutlets()
-        {
-            if (CredentialsDisplay != null)
-            {
-                CredentialsDisplay.Dispose();
-                CredentialsDisplay = null;
-            }
+		#region Property Actions
+		/// <summary>
+		/// The clearing is logged before the cache is cleared, then the display is rebuilt so the
+		/// labels reflect the new state.
+		/// </summary>
+		partial void ClearGatewayCredentialsAction (Foundation.NSObject sender)
+		{
+			// Capture the event
+			DDebugLogging.LogAppEvent (
+				PlatformServices.Current.GetServer().ServerHostname, 
+				PlatformServices.Current.GetServer().AppProtocolInterface, 
+				GetType().Name, DDebugLogging.LOGGING_ClearGatewayCredentials, null, 
+				PlatformServices.Current.GetServer().ActiveAccessProfileID, String.Empty, 
+				PlatformServices.Current.GetServer().TunnelXID, String.Empty); 
+	
+			// Clear cached credentials
+			CDataCache.ClearCachedCredentialsByHostname(PlatformServices.Current.GetServer().RemoteProxyHostname);
 
-            if (GatewayCredentialsInfoDisplay != null)
-            {
-                GatewayCredentialsInfoDisplay.Dispose();
-                GatewayCredentialsInfoDisplay = null;
-            }
+			// Update the display
+			UpdateDisplay();
+		}
 
-            if (WebConsoleCredentialsInfoDisplay != null)
-            {
-                WebConsoleCredentialsInfoDisplay.Dispose();
-                WebConsoleCredentialsInfoDisplay = null;
-            }
-        }
+		partial void ClearWebConsoleCredentialsAction (Foundation.NSObject sender)
+		{
+			// Capture the event
+			DDebugLogging.LogAppEvent (
+				PlatformServices.Current.GetServer().ServerHostname, 
+				PlatformServices.Current.GetServer().AppProtocolInterface, 
+				GetType().Name, DDebugLogging.LOGGING_ClearWebConsoleCredentials, null, 
+				PlatformServices.Current.GetServer().ActiveAccessProfileID, String.Empty, 
+				PlatformServices.Current.GetServer().TunnelXID, String.Empty); 
+		
+			// Clear cached credentials
+			CDataCache.ClearCachedCredentialsByHostname(DConstants.WCSDefaultHost);
+
+			// Update the display
+			UpdateDisplay();
+		}
+		#endregion
 	}
 }

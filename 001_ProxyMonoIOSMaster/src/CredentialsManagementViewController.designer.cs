@@ -31,6 +31,23 @@ namespace Proxy.Mono.IOS.Master
 		
 		void ReleaseDesignerOutlets ()
 		{
+			if (CredentialsDisplay != null)
+			{
+				CredentialsDisplay.Dispose();
+				CredentialsDisplay = null;
+			}
+
+			if (GatewayCredentialsInfoDisplay != null)
+			{
+				GatewayCredentialsInfoDisplay.Dispose();
+				GatewayCredentialsInfoDisplay = null;
+			}
+
+			if (WebConsoleCredentialsInfoDisplay != null)
+			{
+				WebConsoleCredentialsInfoDisplay.Dispose();
+				WebConsoleCredentialsInfoDisplay = null;
+			}
 		}
 	}
 }

@@ -18,6 +18,11 @@ namespace Proxy.Mono.IOS.Master
 		
 		void ReleaseDesignerOutlets ()
 		{
+			if (DebugLevelEntry != null)
+			{
+				DebugLevelEntry.Dispose();
+				DebugLevelEntry = null;
+			}
 		}
 	}
 }

@@ -1,58 +1,65 @@
 using System;
-
-using UIKit;
 using Foundation;
-using CoreGraphics;
-using Xamarin;
+using UIKit;
 
-using System.Net.Sockets;
+using Languages;
+using PortableSystemConsoleCommon;
 
-using ProxyPort.Configuration;
-
+using Proxy.Mono.IOS.Globals;
 
 namespace Proxy.Mono.IOS.Master
 {
-	[Register("DebugLevelTableViewCell")]
-	partial class DebugLevelTableViewCell : UITableViewCell
+	public partial class DebugLevelTableViewCell : UITableViewCell
 	{
-		/// <summary>
-		/// Hooks up the control only when a proxy is present, so without one the segment keeps its
-		/// designer state and changes are not stored.
-		/// </summary>
-		public override void AwakeFromNib()
+		#region UITableViewCell Override Methods
+		public override void AwakeFromNib ()
 		{
-			base.AwakeFromNib();
-            if (ProxyReference != null)
-            {
-                SetupDebugLevelDisplay();
-                DebugLevelEntry.ValueChanged += DebugLevelEntryValueChanged;
-            }
-        }
+			// Pass along
+			base.AwakeFromNib ();
 
-        void SetupDebugLevelDisplay()
-        {
-            // The stored level is used as the segment index with no range check, so it must lie
-            // within the control's segment count.
-            DebugLevelEntry.SelectedSegment = ProxyReference.Config.DebugLevel;
-        }
+			// Set up the levels
+			SetupDebugLevelDisplay ();
 
-        void DebugLevelEntryValueChanged(object sender, EventArgs e)
-        {
-            // Every selection writes straight to the config, with the segment index becoming the
-            // debug level.
-            ProxyReference.Config.DebugLevel = (int)DebugLevelEntry.SelectedSegment;
-        }
+			// Handle events
+			DebugLevelEntry.ValueChanged += DebugLevelEntryValueChanged;
+		}
+		#endregion
 
-        [Outlet]
-        UISegmentedControl DebugLevelEntry { get; set; }
+		#region Private Methods
+		/// <summary>
+		/// The segment index is the debug level, so this array must stay in ascending level order,
+		/// from absent (0) through trace (5).
+		/// </summary>
+		private void SetupDebugLevelDisplay()
+		{
+			// Build the debug levels
+			String[] DebugLevels = new String[] {
+				Languages.Proxy.NameAbsentText,
+				Languages.Proxy.NameCriticalText,
+				Languages.Proxy.NameErrorText,
+				Languages.Proxy.NameWarningText,
+				Languages.Proxy.NameInformationText,
+				Languages.Proxy.NameTraceText
+			};
 
-        void ReleaseDesignerOutlets()
-        {
-            if (DebugLevelEntry != null)
-            {
-                DebugLevelEntry.Dispose();
-                DebugLevelEntry = null;
-            }
-        }
-    }
+			// Clean out any previous
+			DebugLevelEntry.RemoveAllSegments ();
+
+			// Set them
+			for (nint i = 0; i < DebugLevels.Length; i++)
+				DebugLevelEntry.InsertSegment (DebugLevels [i], i, false);
+
+			// Select the configured level
+			DebugLevelEntry.SelectedSegment = Config.UserInterfaceOptions.DebugLevel;
+		}
+		#endregion
+
+		#region UI Event Handlers
+		private void DebugLevelEntryValueChanged(Object sender, EventArgs e)
+		{
+			// Called when the user selects a new debug level
+			Config.UserInterfaceOptions.DebugLevel = (int)DebugLevelEntry.SelectedSegment;
+		}
+		#endregion
+	}
 }

@@ -1,61 +1,62 @@
 using System;
 
-using UIKit;
 using Foundation;
-using CoreGraphics;
-using Xamarin;
+using UIKit;
 
-using System.Net.Sockets;
+using Proxy.Mono.IOS.Globals;
 
 namespace Proxy.Mono.IOS.Master
 {
-	/// <summary>
-	/// Table cell with one switch that turns info logging on or off for a single module; the owner
-	/// subscribes to the change event.
-	/// </summary>
-	[Register("DebugModulesTableViewCell")]
-	public class DebugModulesTableViewCell : UITableViewCell
+	public partial class DebugModulesTableViewCell : UITableViewCell
 	{
+		#region Public Events
+		/// <summary>
+		/// Carries the switch state read at the moment of the tap; the cell itself stores nothing,
+		/// so listeners must persist it.
+		/// </summary>
 		public event EventHandler<bool> DebugModuleEnableStateChanged;
-		public string ModuleName { set { ModuleNameDisplay.Text = value; } }
-		public bool ModuleEnabled { set { ModuleDebugEnableEntry.On = value; } }
+		#endregion
 
-		void NotifyDebugModuleEnableStateChanged(bool NewState)
+		#region Private Methods
+		private void NotifyDebugModuleEnableStateChanged(bool NewState)
 		{
-			// Copying the delegate to a local first means a handler removed between the null check
-			// and the call cannot cause a null call.
-			EventHandler<bool> EnableStateChanged = DebugModuleEnableStateChanged;
-			if (EnableStateChanged != null)
-				EnableStateChanged(this, NewState);
+			// Did anyone register?
+			if (DebugModuleEnableStateChanged != null)
+				DebugModuleEnableStateChanged (this, NewState);
+		}
+		#endregion
+
+		#region Public Properties
+		/// <summary>
+		/// Write-only: the label is the only storage, so there is nothing to read back.
+		/// </summary>
+		public string ModuleName
+		{
+			set
+			{
+				ModuleNameDisplay.Text = value;
+			}
 		}
 
-		[Outlet]
-		UISwitch ModuleDebugEnableEntry { get; set; }
-
-		[Outlet]
-		UILabel ModuleNameDisplay { get; set; }
-
-		[Action("EnableAction:")]
-		private void EnableAction(NSObject sender)
+		public bool ModuleEnabled
 		{
-			// Passes the switch state after the tap, so the event carries the new value rather
-			// than a toggle.
+			set
+			{
+				ModuleDebugEnableEntry.On = value;
+			}
+		}
+		#endregion
+
+		#region UI Events handler
+		/// <summary>
+		/// The sender's Tag identifies the module to listeners, so each cell's Tag must be set to
+		/// its module index.
+		/// </summary>
+		partial void EnableAction (Foundation.NSObject sender)
+		{
+			// Notify anyone that cares
 			NotifyDebugModuleEnableStateChanged(ModuleDebugEnableEntry.On);
 		}
-
-		void ReleaseDesignerOutlets()
-		{
-			if (ModuleDebugEnableEntry != null)
-			{
-				ModuleDebugEnableEntry.Dispose();
-				ModuleDebugEnableEntry = null;
-			}
-
-			if (ModuleNameDisplay != null)
-			{
-				ModuleNameDisplay.Dispose();
-				ModuleNameDisplay = null;
-			}
-		}
+		#endregion
 	}
 }

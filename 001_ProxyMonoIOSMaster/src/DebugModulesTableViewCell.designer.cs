@@ -25,6 +25,17 @@ namespace Proxy.Mono.IOS.Master
 		
 		void ReleaseDesignerOutlets ()
 		{
+			if (ModuleDebugEnableEntry != null)
+			{
+				ModuleDebugEnableEntry.Dispose();
+				ModuleDebugEnableEntry = null;
+			}
+
+			if (ModuleNameDisplay != null)
+			{
+				ModuleNameDisplay.Dispose();
+				ModuleNameDisplay = null;
+			}
 		}
 	}
 }

@@ -3,118 +3,97 @@ using System;
 using UIKit;
 using Foundation;
 using CoreGraphics;
-using Xamarin;
 
 using System.Net.Sockets;
 
-using ProxyPort.IOS.Configuration;
+using Proxy.Mono.IOS.Globals;
 using System.Diagnostics;
 
 namespace Proxy.Mono.IOS.Master
 {
-	[Register("GeneralSettingsViewController")]
-	public class GeneralSettingsViewController : UITableViewController
+	public partial class GeneralSettingsViewController : UITableViewController
 	{
-		/// <summary>
-		/// Loads stored values into the controls before drawing the size label, so the label shows
-		/// the stored size.
-		/// </summary>
-		public override void ViewDidLoad()
+		#region Override Methods
+		public override void ViewDidLoad ()
 		{
-			base.ViewDidLoad();
-            ReadConfig();
-            UpdateDisplay();
-        }
+			base.ViewDidLoad ();
 
-        private void ReadConfig()
-        {
-            Debug.WriteLine("MOBILE: Loading config");
-            // The controls only mirror ConfigurationModel.Current; any change is written back at
-            // once by WriteConfig.
-            FormsAuthAutoLogonEntry.On = ConfigurationModel.Current.Credentials.FormsAuthAutoSsoEnabled;
-            ManageVisualEffectsEntry.On = ConfigurationModel.Current.ManageVisualEffects;
+			// Show the current settings
+			ReadConfig ();
+		}
+		#endregion
 
-            // The stepper's own minimum, maximum and step bound the list size that can be chosen
-            // here.
-            MaximumListSizeStepper.Value = ConfigurationModel.Current.MaximumListSize;
-        }
+		#region Private Methods
+		/// <summary>
+		/// Loads the switches from configuration once when the view loads; changes made elsewhere
+		/// while the view stays loaded are not reread.
+		/// </summary>
+		private void ReadConfig()
+		{
+			System.Diagnostics.Debug.WriteLine("MOBILE: Loading config");
+			// Update the screen objects
+			FormsAuthAutoLogonEntry.On = Config.UserInterfaceOptions.FormsAuthAutoLogon;
+			BlankHostScreenEntry.On = Config.UserInterfaceOptions.BlankHostScreen;
+			SuppressHostInputEntry.On = Config.UserInterfaceOptions.SuppressHostInput;
+			ManageVisualEffectsEntry.On = Config.UserInterfaceOptions.ManageVisualEffects;
+			MaximumListSizeStepper.Value = Config.UserInterfaceOptions.MaximumListSize;
 
-        private void WriteConfig()
-        {
-            Debug.WriteLine("MOBILE: Storing config");
-            // All three settings are written on any single change, so the controls must already
-            // hold the loaded values, as ReadConfig ensures in ViewDidLoad.
-            ConfigurationModel.Current.Credentials.FormsAuthAutoSsoEnabled = FormsAuthAutoLogonEntry.On;
-            ConfigurationModel.Current.ManageVisualEffects = ManageVisualEffectsEntry.On;
+			// Update the display
+			UpdateDisplay ();
+		}
 
-            // The stepper value is a double and is cut to int, so a value of 25.0 is stored as 25.
-            ConfigurationModel.Current.MaximumListSize = (int)MaximumListSizeStepper.Value;
-        }
+		/// <summary>
+		/// Every action writes all five settings from the controls at once, not just the one that
+		/// changed.
+		/// </summary>
+		private void WriteConfig()
+		{
+			System.Diagnostics.Debug.WriteLine("MOBILE: Storing config");
+			Config.UserInterfaceOptions.FormsAuthAutoLogon = FormsAuthAutoLogonEntry.On;
+			Config.UserInterfaceOptions.BlankHostScreen = BlankHostScreenEntry.On;
+			Config.UserInterfaceOptions.SuppressHostInput = SuppressHostInputEntry.On;
+			Config.UserInterfaceOptions.ManageVisualEffects = ManageVisualEffectsEntry.On;
+			// The stepper value is a double and is truncated to an int; the stepper's own minimum
+			// and maximum are the only bounds.
+			Config.UserInterfaceOptions.MaximumListSize = (int)MaximumListSizeStepper.Value;
+		}
 
-        private void UpdateDisplay()
-        {
-            // Shows the stored size, not the stepper value, so the label reflects what was
-            // actually saved.
-            MaximumListSizeDisplay.Text = ConfigurationModel.Current.MaximumListSize.ToString();
-        }
+		private void UpdateDisplay()
+		{
+			MaximumListSizeDisplay.Text = Config.UserInterfaceOptions.MaximumListSize.ToString ();
+		}
+		#endregion
 
-        [Outlet]
-        UISwitch FormsAuthAutoLogonEntry { get; set; }
+		#region UI Actions
+		partial void BlankHostScreenChanged (Foundation.NSObject sender)
+		{
+			WriteConfig ();
+		}
 
-        [Outlet]
-        UISwitch ManageVisualEffectsEntry { get; set; }
+		partial void FormsAuthAutoLogonValueChanged (Foundation.NSObject sender)
+		{
+			WriteConfig ();
+		}
 
-        [Outlet]
-        UILabel MaximumListSizeDisplay { get; set; }
+		partial void ManageVisualEffectsValueChanged (Foundation.NSObject sender)
+		{
+			WriteConfig ();
+		}
 
-        [Outlet]
-        UIStepper MaximumListSizeStepper { get; set; }
+		/// <summary>
+		/// Only the list size has a separate label, so only this action refreshes the display after
+		/// writing.
+		/// </summary>
+		partial void MaximumListSizeChanged (Foundation.NSObject sender)
+		{
+			WriteConfig ();
+			UpdateDisplay ();
+		}
 
-        [Action("FormsAuthAutoLogonValueChanged:")]
-        void FormsAuthAutoLogonValueChanged(NSObject sender)
-        {
-            WriteConfig();
-        }
-
-        [Action("ManageVisualEffectsValueChanged:")]
-        void ManageVisualEffectsValueChanged(NSObject sender)
-        {
-            WriteConfig();
-        }
-
-        [Action("MaximumListSizeChanged:")]
-        void MaximumListSizeChanged(NSObject sender)
-        {
-            WriteConfig();
-            // Write comes first so the label reads back the new size.
-            UpdateDisplay();
-        }
-
-        void ReleaseDesignerOutlets()
-        {
-            if (FormsAuthAutoLogonEntry != null)
-            {
-                FormsAuthAutoLogonEntry.Dispose();
-                FormsAuthAutoLogonEntry = null;
-            }
-
-            if (ManageVisualEffectsEntry != null)
-            {
-                ManageVisualEffectsEntry.Dispose();
-                ManageVisualEffectsEntry = null;
-            }
-
-            if (MaximumListSizeDisplay != null)
-            {
-                MaximumListSizeDisplay.Dispose();
-                MaximumListSizeDisplay = null;
-            }
-
-            if (MaximumListSizeStepper != null)
-            {
-                MaximumListSizeStepper.Dispose();
-                MaximumListSizeStepper = null;
-            }
-        }
+		partial void SuppressHostInputChanged (Foundation.NSObject sender)
+		{
+			WriteConfig ();
+		}
+		#endregion
 	}
 }

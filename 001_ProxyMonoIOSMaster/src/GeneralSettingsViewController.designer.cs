@@ -49,6 +49,29 @@ namespace Proxy.Mono.IOS.Master
 		
 		void ReleaseDesignerOutlets ()
 		{
+			if (FormsAuthAutoLogonEntry != null)
+			{
+				FormsAuthAutoLogonEntry.Dispose();
+				FormsAuthAutoLogonEntry = null;
+			}
+
+			if (ManageVisualEffectsEntry != null)
+			{
+				ManageVisualEffectsEntry.Dispose();
+				ManageVisualEffectsEntry = null;
+			}
+
+			if (MaximumListSizeDisplay != null)
+			{
+				MaximumListSizeDisplay.Dispose();
+				MaximumListSizeDisplay = null;
+			}
+
+			if (MaximumListSizeStepper != null)
+			{
+				MaximumListSizeStepper.Dispose();
+				MaximumListSizeStepper = null;
+			}
 		}
 	}
 }

@@ -24,6 +24,12 @@ namespace Proxy.Mono.IOS.Master
 			set { outboundMgr = value; }
 		}
 
+		public KeyMapper KeyMapper
+		{
+			[MethodImplAttribute (MethodImplOptions.NoInlining)]
+			set { keyMapper = value; }
+		}
+
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
@@ -130,12 +136,23 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("CloseAction:")]
 		void CloseAction (Foundation.NSObject sender)
 		{
+			Clear ();
+			UIApplication.SharedApplication.KeyWindow.EndEditing (true);
 		}
 
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		[Action ("KeyPressAction:")]
 		void KeyPressAction (Foundation.NSObject sender)
 		{
+			// The tapped modifier button flips, and its key joins or leaves the pressed modifiers.
+			if (sender == ControlButton)
+				ControlSelected = ControlButton.Selected = !ControlButton.Selected;
+			else if (sender == ShiftButton)
+				ShiftSelected = ShiftButton.Selected = !ShiftButton.Selected;
+			else if (sender == AltButton)
+				AltSelected = AltButton.Selected = !AltButton.Selected;
+			else if (sender == WindowsButton)
+				WindowsSelected = WindowsButton.Selected = !WindowsButton.Selected;
 		}
 
 		/// <summary>

@@ -29,10 +29,34 @@ namespace Proxy.Mono.IOS.Master
 			keySender.AddModifierContainer (this);
 		}
 			
+		/// <summary>
+		/// Each typed character goes to the host as a key press; an empty change is a backspace.
+		/// </summary>
+		[MethodImplAttribute (MethodImplOptions.NoInlining)]
+		public override bool ShouldChangeText(UITextView textView, NSRange range, string text)
+		{
+			foreach (char Character in text.Length == 0 ? "\b" : text)
+			{
+				KeyInfo Key;
+				if (keyMapper.MapCharacter (Character, out Key))
+					keySender.KeyPress (Key);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// The modifier keys chosen on the keyboard accessory view.
+		/// </summary>
+		[MethodImplAttribute (MethodImplOptions.NoInlining)]
+		public List<KeyInfo> GetSelectedKeys()
+		{
+			return keyMapper.PressedModifierKeys;
+		}
+
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		public void ClearSelectedKeys()
 		{
-			keySender.ClearModifierKeys ();
+			keyMapper.PressedModifierKeys.Clear ();
 		}
 	}
 }

@@ -31,9 +31,9 @@ namespace Proxy.Mono.IOS.Master
 			if (outboundManager == null)
 				return;
 
-			SendModifierKeys (true, new KeyInfo [] { Key });
+			SendModifierKeys (true, Key.Modifiers);
 			outboundManager.SubmitKeyPress (Key, true, false, this);
-			SendModifierKeys (false, new KeyInfo [] { Key });
+			SendModifierKeys (false, Key.Modifiers);
 			outboundManager.SubmitKeyPress (Key, false, false, this);
 		}
 
@@ -53,7 +53,7 @@ namespace Proxy.Mono.IOS.Master
 				modifierKeys.AddRange (ExplicitModifiers);
 			} else {
 				foreach (var container in modifierKeyContainers)
-					modifierKeys.AddRange (container.ModiferKeys);
+					modifierKeys.AddRange (container.GetSelectedKeys ());
 			}
 
 			outboundManager.SubmitKeyStateChange(modifierKeys, KeyUp, this);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Foundation;
 using UIKit;
 using Microsoft.AppCenter.Analytics;
+using Proxy.Mono.IOS.WebViewControl;
 
 namespace Proxy.Mono.IOS.Master
 {
@@ -47,12 +48,12 @@ namespace Proxy.Mono.IOS.Master
 
 			Session.LastConnect = DateTime.Now;
 
-			// The first tab must be an EnhancedNavigationController; the segue runs only if it
+			// The first tab must be a RemoteControlNavigationController; the segue runs only if it
 			// holds a view.
 			SelectedViewController = ViewControllers[0];
-			if (((EnhancedNavigationController)SelectedViewController).ViewControllers.Length > 0)
+			if (((RemoteControlNavigationController)SelectedViewController).ViewControllers.Length > 0)
 			{
-				((EnhancedNavigationController)SelectedViewController).ViewControllers[0].PerformSegue("EnterHostSegue", SelectedViewController);
+				((RemoteControlNavigationController)SelectedViewController).ViewControllers[0].PerformSegue("EnterHostSegue", SelectedViewController);
 			}
 
 			Dictionary<string, string> Properties = new Dictionary<string, string>();
@@ -61,6 +62,16 @@ namespace Proxy.Mono.IOS.Master
 			Analytics.TrackEvent("OpenSession", Properties);
 
 			AppDelegate.SaveSettings();
+		}
+
+		/// <summary>
+		/// Shows an opened web console on top of the web console tab, the fourth.
+		/// </summary>
+		public void ShowWebConsoleDirect(WebViewController WebConsoleController, string WebConsoleUrl)
+		{
+			WebConsoleController.Title = WebConsoleUrl;
+			SelectedViewController = ViewControllers[3];
+			((UINavigationController)SelectedViewController).PushViewController(WebConsoleController, true);
 		}
 
 		private void ReleaseDesignerOutlets()

@@ -73,7 +73,7 @@ namespace Proxy.Mono.IOS.Master
 		/// Stores the images before moving, so UpdatePosition sees the new cursor image when it
 		/// decides whether to invalidate.
 		/// </summary>
-		public void SetPointer(CGPoint NewPointerPosition, bool FlagSameAsMaster, CGImage MaskImage, CGImage CursorImage, int HotX, int HotY)
+		public void SetPointer(CGPoint NewPointerPosition, bool FlagSameAsMaster, CGImage CursorImage, CGImage MaskImage, int HotX, int HotY)
 		{
 			maskImage = MaskImage;
 			cursorImageNoMask = CursorImage;

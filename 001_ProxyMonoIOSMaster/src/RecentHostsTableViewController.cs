@@ -18,6 +18,30 @@ namespace Proxy.Mono.IOS.Master
 			RefreshTable();
 		}
 
+		public override nint RowsInSection(UITableView tableView, nint section)
+		{
+			lock (AppDelegate.RecentHosts)
+			{
+				return AppDelegate.RecentHosts.Count;
+			}
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			RecentHostsTableViewCell Cell = (RecentHostsTableViewCell)tableView.DequeueReusableCell("RecentHostsTableViewCell");
+			RemoteControlSessionInfo Entry;
+			lock (AppDelegate.RecentHosts)
+			{
+				Entry = AppDelegate.RecentHosts[indexPath.Row];
+			}
+
+			Cell.Name = Entry.Name;
+			Cell.ProtocolInfo = Entry.UrlScheme.ToUpper();
+			Cell.Username = Entry.Username;
+			Cell.GatewayName = Entry.GatewayName;
+			return Cell;
+		}
+
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			RemoteControlSessionInfo SelectedSession;
@@ -28,7 +52,7 @@ namespace Proxy.Mono.IOS.Master
 				SelectedSession = AppDelegate.RecentHosts[indexPath.Row];
 			}
 
-			((RecentHostsNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
+			((RemoteControlNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
 		}
 
 		public override void ViewDidAppear(bool animated)

@@ -17,6 +17,29 @@ namespace Proxy.Mono.IOS.Master
 			RefreshTable();
 		}
 
+		public override nint RowsInSection(UITableView tableView, nint section)
+		{
+			lock (AppDelegate.RecentRecordings)
+			{
+				return AppDelegate.RecentRecordings.Count;
+			}
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			RecentRecordingsTableViewCell Cell = (RecentRecordingsTableViewCell)tableView.DequeueReusableCell("RecentRecordingsTableViewCell");
+			RemoteControlSessionInfo Entry;
+			lock (AppDelegate.RecentRecordings)
+			{
+				Entry = AppDelegate.RecentRecordings[indexPath.Row];
+			}
+
+			Cell.Name = Entry.Name;
+			Cell.Username = Entry.Username;
+			Cell.GatewayName = Entry.GatewayName;
+			return Cell;
+		}
+
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			RemoteControlSessionInfo SelectedSession;

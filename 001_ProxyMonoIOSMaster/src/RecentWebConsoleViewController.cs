@@ -29,6 +29,28 @@ namespace Proxy.Mono.IOS.Master
 			NavigationController.NavigationBarHidden = false;
 		}
 
+		public override nint RowsInSection(UITableView tableView, nint section)
+		{
+			lock (AppDelegate.WebConsoles)
+			{
+				return AppDelegate.WebConsoles.Count;
+			}
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			RecentWebConsoleTableViewCell Cell = (RecentWebConsoleTableViewCell)tableView.DequeueReusableCell("RecentWebConsoleTableViewCell");
+			WebConsoleInfo Entry;
+			lock (AppDelegate.WebConsoles)
+			{
+				Entry = AppDelegate.WebConsoles[indexPath.Row];
+			}
+
+			Cell.WebConsoleName = Entry.Name;
+			Cell.WebConsoleDescription = Entry.UrlScheme + "://" + Entry.WebUrl;
+			return Cell;
+		}
+
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			MainTabBarController MainTab = (MainTabBarController)TabBarController;
@@ -112,6 +134,19 @@ namespace Proxy.Mono.IOS.Master
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// A prx20 or wspx20 link opens a remote control session for its host; the web view loads
+		/// the http and https pages.
+		/// </summary>
+		public bool HandleUrlScheme(WebViewController Controller, NSUrl Url)
+		{
+			if (Url.Scheme != "prx20" && Url.Scheme != "wspx20")
+				return false;
+
+			((MainTabBarController)TabBarController).OpenSessionDirect(new RemoteControlSessionInfo(Url.AbsoluteString));
+			return true;
 		}
 
 		[Action("EnterEditMode:")]

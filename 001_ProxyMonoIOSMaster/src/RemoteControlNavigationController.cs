@@ -42,7 +42,7 @@ namespace Proxy.Mono.IOS.Master
 			RemoteControlViewController DestViewController = (RemoteControlViewController)(UIStoryboard.FromName("MainStoryboard_iPhone", null).InstantiateViewController("RemoteControlViewController"));
 			DestViewController.RemoteControlSession = AppDelegate.ActiveRemoteControlSession;
 
-			((RecentHostsTableViewController)TopViewController).PerformSegue("EnterHostSegue", DestViewController);
+			TopViewController.PerformSegue("EnterHostSegue", DestViewController);
 
 			AppDelegate.SaveSettings();
 		}

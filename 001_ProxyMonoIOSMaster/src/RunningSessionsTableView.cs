@@ -18,6 +18,15 @@ namespace Proxy.Mono.IOS.Master
 		{
 		}
 
+		/// <summary>
+		/// The handler runs each time a session joins or leaves AppDelegate.ActiveSessions.
+		/// </summary>
+		[MethodImplAttribute (MethodImplOptions.NoInlining)]
+		public void AttachRefreshHandler (EventHandler RefreshHandler)
+		{
+			AppDelegate.ActiveSessionsChanged += RefreshHandler;
+		}
+
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		void ReleaseDesignerOutlets ()
 		{

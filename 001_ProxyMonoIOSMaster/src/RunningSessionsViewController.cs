@@ -21,6 +21,29 @@ namespace Proxy.Mono.IOS.Master
 			RefreshTable();
 		}
 
+		public override nint RowsInSection(UITableView tableView, nint section)
+		{
+			lock (AppDelegate.ActiveSessions)
+			{
+				return AppDelegate.ActiveSessions.Count;
+			}
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			RunningSessionsTableViewCell Cell = (RunningSessionsTableViewCell)tableView.DequeueReusableCell("RunningSessionsTableViewCell");
+			RemoteControlSessionInfo Entry;
+			lock (AppDelegate.ActiveSessions)
+			{
+				Entry = AppDelegate.ActiveSessions[indexPath.Row];
+			}
+
+			Cell.Name = Entry.Name;
+			Cell.Username = Entry.Username;
+			Cell.GatewayName = Entry.GatewayName;
+			return Cell;
+		}
+
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			RemoteControlSessionInfo SelectedSession;
@@ -30,7 +53,7 @@ namespace Proxy.Mono.IOS.Master
 				SelectedSession = AppDelegate.ActiveSessions[indexPath.Row];
 			}
 
-			((RunningSessionsNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
+			((RemoteControlNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
 		}
 
 		public override void ViewDidAppear(bool animated)

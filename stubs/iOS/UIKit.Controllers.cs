@@ -263,6 +263,11 @@ namespace UIKit
 			["label"] = typeof(UILabel),
 			["switch"] = typeof(UISwitch),
 			["segmentedControl"] = typeof(UISegmentedControl),
+			["stepper"] = typeof(UIStepper),
+			["button"] = typeof(UIButton),
+			["textField"] = typeof(UITextField),
+			["textView"] = typeof(UITextView),
+			["webView"] = typeof(UIWebView),
 		};
 
 		readonly XElement document;
