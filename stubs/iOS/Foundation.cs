@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using ObjCRuntime;
 using UIKit;
@@ -141,16 +142,19 @@ namespace Foundation
 	}
 
 	/// <summary>
-	/// Holds the string it was made from; a string that is no URL syntax is refused, as
-	/// NSURL does.
+	/// Holds the string it was made from, absolute or relative. As NSURL does, it refuses a string
+	/// with characters that no URL holds, or whose scheme is followed by no valid URL.
 	/// </summary>
 	public class NSUrl : NSObject
 	{
+		static readonly Regex scheme = new Regex("^[A-Za-z][A-Za-z0-9+.-]*:");
 		readonly string url;
 
 		public NSUrl(string urlString)
 		{
-			if (urlString == null || !Uri.IsWellFormedUriString(urlString, UriKind.RelativeOrAbsolute))
+			Uri absolute;
+			if (urlString == null || urlString.Any(c => c <= ' ' || c > '~' || "\"<>\\^`{|}".IndexOf(c) >= 0)
+				|| (scheme.IsMatch(urlString) && !Uri.TryCreate(urlString, UriKind.Absolute, out absolute)))
 				throw new Exception("Could not initialize an instance of the type 'Foundation.NSUrl': the native 'initWithString:' method returned nil.");
 			url = urlString;
 		}
