@@ -128,14 +128,9 @@ namespace UIKit
 		public UIColor BackgroundColor { get; set; }
 		public CGAffineTransform Transform { get; set; }
 		public CALayer Layer { get { return layer ?? (layer = new CALayer()); } }
-		public UIView Superview { get; private set; }
 		public UIView[] Subviews { get { return subviews.ToArray(); } }
 
-		public void AddSubview(UIView view)
-		{
-			view.Superview = this;
-			subviews.Add(view);
-		}
+		public void AddSubview(UIView view) { subviews.Add(view); }
 
 		public virtual void LayoutSubviews() { }
 
@@ -214,7 +209,6 @@ namespace UIKit
 	[Flags]
 	public enum UIControlEvent : ulong
 	{
-		TouchUpInside = 1 << 6,
 		ValueChanged = 1 << 12
 	}
 
@@ -223,14 +217,11 @@ namespace UIKit
 		public bool Selected { get; set; }
 
 		public event EventHandler ValueChanged;
-		public event EventHandler TouchUpInside;
 
 		public void SendActionForControlEvents(UIControlEvent events)
 		{
 			if (events.HasFlag(UIControlEvent.ValueChanged))
 				ValueChanged?.Invoke(this, EventArgs.Empty);
-			if (events.HasFlag(UIControlEvent.TouchUpInside))
-				TouchUpInside?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
