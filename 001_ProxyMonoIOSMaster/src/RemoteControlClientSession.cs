@@ -12,7 +12,7 @@ namespace Proxy.Mono.IOS.Master
 	/// One connection to a remote host, made at once. A background thread reads the host's
 	/// messages (1: screen size, 2: a changed rectangle of RGBA pixels, 3: the pointer; all
 	/// little-endian int32) into the view's layer; key presses go back through Outbound. When the
-	/// host closes the connection, the session leaves AppDelegate.ActiveSessions.
+	/// host closes the connection, the session leaves AppDelegate.ActiveSessions on the main thread.
 	/// </summary>
 	public class RemoteControlClientSession
 	{
@@ -94,7 +94,7 @@ namespace Proxy.Mono.IOS.Master
 			}
 
 			connection.Close();
-			AppDelegate.RemoveConnectionFromActive(this);
+			View.InvokeOnMainThread(() => AppDelegate.RemoveConnectionFromActive(this));
 		}
 	}
 }

@@ -61,8 +61,10 @@ namespace Foundation
 
 		public void Dispose() { }
 
-		// There is one thread of control here, so the main thread is the caller's.
-		public void InvokeOnMainThread(Action action) { action(); }
+		static readonly object mainThread = new object();
+
+		// The main thread runs one action at a time: each runs on the caller's thread, under one lock.
+		public void InvokeOnMainThread(Action action) { lock (mainThread) action(); }
 
 		/// <summary>
 		/// Calls the method whose [Export] or [Action] attribute names the selector.

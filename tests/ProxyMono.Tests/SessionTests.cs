@@ -180,11 +180,12 @@ namespace ProxyMono.Tests
 			Assert.Empty(Running.TableView.VisibleCells);
 
 			FollowLink(Tabs, Link());
-			Assert.Equal("alice", App.Get<UILabel>(Running.TableView.VisibleCells.Single(), "UsernameDisplay").Text);
+			FollowLink(Tabs, Link("bob"));
+			Assert.Equal(new[] { "alice", "bob" }, Running.TableView.VisibleCells.Select(Cell => App.Get<UILabel>(Cell, "UsernameDisplay").Text));
 
 			host.Close();
+			WaitFor(() => AppDelegate.ActiveSessions.Count == 0);
 			WaitFor(() => Running.TableView.VisibleCells.Length == 0);
-			Assert.Empty(AppDelegate.ActiveSessions);
 		}
 
 		[Fact]
