@@ -5,8 +5,6 @@ namespace ProxyPortable
 		// Markers a cached cookie carries in its port list to tell its kind of sign-in.
 		public const string FormsAuthTypeString = "Forms";
 		public const string TOTPTypeString = "TOTP";
-		// Host of the web console server when it runs beside the client.
-		public const string WCSDefaultHost = "127.0.0.1";
 	}
 }
 

@@ -137,7 +137,7 @@ namespace Proxy.Mono.IOS.Master
 				PlatformServices.Current.GetServer().TunnelXID, String.Empty); 
 		
 			// Clear cached credentials
-			CDataCache.ClearCachedCredentialsByHostname(DConstants.WCSDefaultHost);
+			CDataCache.ClearCachedCredentialsByHostname(PlatformServices.Current.GetServer().WebConsoleHostname);
 
 			// Update the display
 			UpdateDisplay();

@@ -190,9 +190,11 @@ namespace Proxy.Mono.IOS.Master
 			if (!Directory.Exists (oldLogDirectoryPath))
 				Directory.CreateDirectory (oldLogDirectoryPath);
 
-			// Indexes the first file unchecked, so an empty log directory throws here; listing
+			// Only the log files are shared, and with none there is nothing to share; listing
 			// order comes from the file system.
-			String[] MyDocsFiles = Directory.GetFiles (DDebugLogging.LogFileDirectory);
+			String[] MyDocsFiles = Directory.GetFiles (DDebugLogging.LogFileDirectory, "*.log");
+			if (MyDocsFiles.Length == 0)
+				return;
 			// Takes 10 characters ending 13 before the end of the first file name. With a
 			// 30-character name, that is characters 7 to 16. Names shorter than 23 characters
 			// throw.

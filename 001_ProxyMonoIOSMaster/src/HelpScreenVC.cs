@@ -46,7 +46,7 @@ namespace Proxy.Mono.IOS.Master
 		private void ControllerDismissed()
 		{
 			// Have to clear this to avoid field corruption
-			WebContentView.LoadRequest (null);
+			WebContentView.LoadRequest (new NSUrlRequest (new NSUrl ("about:blank")));
 			// Runs as the dismissal completion, so the page is unloaded only after the controller
 			// is off screen.
 			WebContentView.StopLoading ();

@@ -148,7 +148,7 @@ namespace Proxy.Mono.IOS.Master
 			}
 
 			// With no cursor image, this layer itself takes the region. Otherwise the region goes
-			// into a new sublayer, which is added on every call.
+			// into a new sublayer, which replaces the sublayers it wholly covers.
 			if (cursorImageNoMask == null)
 			{
 				this.Frame = DrawRect;
@@ -164,6 +164,13 @@ namespace Proxy.Mono.IOS.Master
 				layer.SetNeedsDisplay();
 				layer.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
 				layer.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
+				foreach (CALayer Covered in Sublayers ?? new CALayer[0])
+				{
+					if (DrawRect.Contains(Covered.Frame))
+					{
+						Covered.RemoveFromSuperLayer();
+					}
+				}
 				this.AddSublayer(layer);
 			}
 		}

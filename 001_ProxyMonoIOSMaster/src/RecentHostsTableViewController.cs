@@ -55,12 +55,14 @@ namespace Proxy.Mono.IOS.Master
 			((RemoteControlNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
 		}
 
+		NSObject becameActiveObserver;
+
 		public override void ViewDidAppear(bool animated)
 		{
 			base.ViewDidAppear(animated);
-			// Adds an observer on every appearance, so one activation can refresh the table more
-			// than once.
-			UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
+			// The observer of an earlier appearance is removed first, so one stays.
+			becameActiveObserver?.Dispose();
+			becameActiveObserver = UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
 		}
 
 		public void ApplicationBecameActiveAction(NSNotification Notification)

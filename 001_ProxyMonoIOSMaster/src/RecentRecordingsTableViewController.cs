@@ -53,11 +53,14 @@ namespace Proxy.Mono.IOS.Master
 			((MainTabBarController)TabBarController).OpenSessionDirect(SelectedSession);
 		}
 
+		NSObject becameActiveObserver;
+
 		public override void ViewDidAppear(bool animated)
 		{
 			base.ViewDidAppear(animated);
-			// Subscribes again on every appearance, so repeated visits add more observers.
-			UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
+			// The observer of an earlier appearance is removed first, so one stays.
+			becameActiveObserver?.Dispose();
+			becameActiveObserver = UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
 		}
 
 		public void ApplicationBecameActiveAction(NSNotification Notification)

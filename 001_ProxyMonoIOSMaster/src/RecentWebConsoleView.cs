@@ -27,6 +27,8 @@ namespace Proxy.Mono.IOS.Master
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		public override void LayoutSubviews()
 		{
+			base.LayoutSubviews ();
+
 			// Fix Bottom-Up TableView
 			//  flip vertically
 			ContentInset = new UIEdgeInsets(Frame.Height - ContentSize.Height, 0, 0, 0);

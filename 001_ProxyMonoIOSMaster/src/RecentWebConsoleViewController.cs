@@ -97,11 +97,12 @@ namespace Proxy.Mono.IOS.Master
 			switch (editingStyle)
 			{
 				case UITableViewCellEditingStyle.Delete:
-					// Removes the console under the lock; the table is not reloaded here.
+					// Removes the console under the lock, then reloads the table.
 					lock (AppDelegate.WebConsoles)
 					{
 						AppDelegate.RemoveWebConsole(AppDelegate.WebConsoles[indexPath.Row]);
 					}					
+					tableView.ReloadData();
 					break;
 			}
 		}

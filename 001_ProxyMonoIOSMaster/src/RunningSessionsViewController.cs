@@ -56,11 +56,14 @@ namespace Proxy.Mono.IOS.Master
 			((RemoteControlNavigationController)ParentViewController).OpenSessionDirect(SelectedSession);
 		}
 
+		NSObject becameActiveObserver;
+
 		public override void ViewDidAppear(bool animated)
 		{
 			base.ViewDidAppear(animated);
-			// Adds an observer each time the view appears.
-			UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
+			// The observer of an earlier appearance is removed first, so one stays.
+			becameActiveObserver?.Dispose();
+			becameActiveObserver = UIApplication.Notifications.ObserveDidBecomeActive(ApplicationBecameActiveAction);
 		}
 
 		public void ApplicationBecameActiveAction(NSNotification Notification)

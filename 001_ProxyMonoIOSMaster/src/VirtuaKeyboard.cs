@@ -119,7 +119,7 @@ namespace Proxy.Mono.IOS.Master
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		public void ClearSelectedKeys()
 		{
-			keySender.ClearModifierKeys ();
+			toggleButtons.ForEach (b => b.ToggleState = false);
 		}
 
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
@@ -296,8 +296,8 @@ namespace Proxy.Mono.IOS.Master
 				return;
 			}
 
-			String vkCodeStr = keyDef.ObjectForKey (UIKeys.VkCode).ToString ();
-			String charCode = keyDef.ObjectForKey (UIKeys.CharCode).ToString ();
+			String vkCodeStr = keyDef.ObjectForKey (UIKeys.VkCode)?.ToString ();
+			String charCode = keyDef.ObjectForKey (UIKeys.CharCode)?.ToString ();
 
 			// Form definition override
 			if (vkCodeStr == null) {
@@ -509,12 +509,14 @@ namespace Proxy.Mono.IOS.Master
 					(
 							String.Format(UIKeys.TextSizingFontForSizing, label),
 							new UIStringAttributes { Font = textFont, ForegroundColor = buttonTextColor }
-					), UIControlState.Normal | UIControlState.Selected | UIControlState.Highlighted | UIControlState.Disabled
+					), UIControlState.Normal
 				);
 
 				allButtons.Add (button);
 				button.Tag = id;
-				(button as KeyButton)?.SetBackgroundColor (buttonBackgroundColor, UIControlState.Normal | UIControlState.Highlighted | UIControlState.Disabled);
+				(button as KeyButton)?.SetBackgroundColor (buttonBackgroundColor, UIControlState.Normal);
+				(button as KeyButton)?.SetBackgroundColor (buttonBackgroundColor, UIControlState.Highlighted);
+				(button as KeyButton)?.SetBackgroundColor (buttonBackgroundColor, UIControlState.Disabled);
 				button.SetTitleColor (buttonTextColorSelected, UIControlState.Highlighted);
 				button.BackgroundColor = buttonBackgroundColor;
 				button.TitleLabel.Font = textFont;
@@ -564,7 +566,7 @@ namespace Proxy.Mono.IOS.Master
 			// Only a redraw is requested for an accessory view that is too short; its frame is not
 			// changed.
 			if (IsAccessory && (Bounds.Height < CONST_MIN_HEIGHT))
-				SetNeedsDisplayInRect(new CGRect(0, Bounds.X, Frame.Width, CONST_MIN_HEIGHT));
+				SetNeedsDisplayInRect(new CGRect(0, Bounds.Y, Frame.Width, CONST_MIN_HEIGHT));
 		}
 	}
 
@@ -619,8 +621,8 @@ namespace Proxy.Mono.IOS.Master
 			if(!imageButton)
 				base.BackgroundColor = UIColor.FromCGColor (highlightedBackgroundColor);
 
-			// Toggled fires on touch down, and the state is flipped again in TouchesEnded, so a
-			// tap leaves it where it started unless something else flips it.
+			// Toggled fires on touch down, and the state is flipped again in TouchesEnded or
+			// TouchesCancelled, so a touch leaves it where it started unless something else flips it.
 			DoToggle(!toggleState);
 			NotifyToggled ();
 
@@ -643,6 +645,7 @@ namespace Proxy.Mono.IOS.Master
 			if (!imageButton)
 				base.BackgroundColor = UIColor.FromCGColor (normalBackgroundColor);
 
+			DoToggle(!toggleState);
 			base.TouchesCancelled(touches, evt);
 		}
 

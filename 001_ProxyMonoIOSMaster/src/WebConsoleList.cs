@@ -110,6 +110,8 @@ namespace Proxy.Mono.IOS.Master
 		{
 			if (Index >= 0 && Index < webConsoles.Count) 
 			{
+				WebConsoleManager.RemoveWebConsole (webConsoles [Index]);
+
 				if (Name != null) 
 				 	webConsoles [Index] [WebConsoleManager.CONST_ATTRIBUTE_NAME] = Name;
 
@@ -118,6 +120,8 @@ namespace Proxy.Mono.IOS.Master
 
 				if (Version != null) 
 					webConsoles [Index] [WebConsoleManager.CONST_ATTRIBUTE_VERSION] = Version;
+
+				WebConsoleManager.SaveWebConsole (webConsoles [Index]);
 			}
 		}
 

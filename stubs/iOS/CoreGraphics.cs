@@ -47,6 +47,11 @@ namespace CoreGraphics
 		public nfloat Y { get; set; }
 		public nfloat Width { get; set; }
 		public nfloat Height { get; set; }
+
+		public bool Contains(CGRect rect)
+		{
+			return rect.X >= X && rect.Y >= Y && rect.X + rect.Width <= X + Width && rect.Y + rect.Height <= Y + Height;
+		}
 	}
 
 	public struct CGAffineTransform
@@ -181,8 +186,10 @@ namespace CoreAnimation
 		public CGColor BackgroundColor { get; set; }
 		public bool NeedsDisplay { get; private set; }
 		public CALayer[] Sublayers { get { return sublayers.ToArray(); } }
+		public CALayer SuperLayer { get; private set; }
 
-		public void AddSublayer(CALayer layer) { sublayers.Add(layer); }
+		public void AddSublayer(CALayer layer) { sublayers.Add(layer); layer.SuperLayer = this; }
+		public void RemoveFromSuperLayer() { SuperLayer?.sublayers.Remove(this); SuperLayer = null; }
 		public void SetNeedsDisplay() { NeedsDisplay = true; }
 		public void SetNeedsDisplayInRect(CGRect r) { NeedsDisplay = true; }
 		public virtual void DrawInContext(CGContext ctx) { }

@@ -59,7 +59,8 @@ namespace Foundation
 
 		public virtual void AwakeFromNib() { }
 
-		public void Dispose() { }
+		public void Dispose() { Dispose(true); }
+		protected virtual void Dispose(bool disposing) { }
 
 		static readonly object mainThread = new object();
 

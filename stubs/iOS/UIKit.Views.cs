@@ -42,7 +42,15 @@ namespace UIKit
 			public static NSObject ObserveDidBecomeActive(Action<NSNotification> handler)
 			{
 				DidBecomeActive.Add(handler);
-				return new NSObject();
+				return new Observer(handler);
+			}
+
+			// Disposing the token ends the observation.
+			sealed class Observer : NSObject
+			{
+				readonly Action<NSNotification> handler;
+				public Observer(Action<NSNotification> handler) { this.handler = handler; }
+				protected override void Dispose(bool disposing) { DidBecomeActive.Remove(handler); }
 			}
 		}
 	}
@@ -202,7 +210,8 @@ namespace UIKit
 	public class UIWebView : UIView
 	{
 		public NSUrlRequest Request { get; private set; }
-		public void LoadRequest(NSUrlRequest r) { Request = r; }
+		// As the binding, it takes no null request.
+		public void LoadRequest(NSUrlRequest r) { Request = r ?? throw new ArgumentNullException(nameof(r)); }
 		public void StopLoading() { }
 	}
 

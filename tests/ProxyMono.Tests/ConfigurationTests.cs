@@ -154,9 +154,11 @@ namespace ProxyMono.Tests
 		{
 			UITableViewCell[] Cells;
 			OpenDebug(out Cells);
+			Tap(Cells.OfType<DebugLogFilesTableViewCell>().Single(), "ShareLogsAction:");
+			Assert.Null(UIApplication.SharedApplication.KeyWindow.RootViewController.PresentedViewController);
+
 			Config.UserInterfaceOptions.DebugLevel = 1;
 			DDebugLogging.LogAppEvent("server", "iOS", "Test", "Event", null, "0", "", "0", "");
-
 			Tap(Cells.OfType<DebugLogFilesTableViewCell>().Single(), "ShareLogsAction:");
 			MFMailComposeViewController Mail = (MFMailComposeViewController)UIApplication.SharedApplication.KeyWindow.RootViewController.PresentedViewController;
 			Assert.Equal(new[] { "support@example.com" }, App.Get<string[]>(Mail, "recipients"));

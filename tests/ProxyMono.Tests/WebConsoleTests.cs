@@ -56,6 +56,7 @@ namespace ProxyMono.Tests
 			RecentWebConsoleViewController List = Consoles();
 			List.CommitEditingStyle(List.TableView, UITableViewCellEditingStyle.Delete, NSIndexPath.FromRowSection(0, 0));
 			Assert.Equal("Online Access Portal", AppDelegate.WebConsoles.Single().Name);
+			Assert.Equal("Online Access Portal", App.Get<UILabel>(List.TableView.VisibleCells.Single(), "NameDisplay").Text);
 
 			Consoles(false);
 			Assert.Equal("Online Access Portal", AppDelegate.WebConsoles.Single().Name);
@@ -111,6 +112,11 @@ namespace ProxyMono.Tests
 			List.Remove(7);
 			Assert.Equal(2, List.Count);
 			Assert.Equal(new[] { "http://consoles.example/login", "https://secure.example/login" }, SavedUrls());
+
+			List.Update(0, "Consoles", "http://consoles.example/start", null);
+			Assert.Equal(new[] { "https://secure.example/login", "http://consoles.example/start" }, SavedUrls());
+			List.Remove("Consoles");
+			Assert.Equal(new[] { "https://secure.example/login" }, SavedUrls());
 		}
 
 		[Fact]
