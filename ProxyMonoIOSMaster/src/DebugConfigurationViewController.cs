@@ -43,8 +43,7 @@ namespace Proxy.Mono.IOS.Master
 					// Is this our special cell?
 					else if(Cell is DebugLogFilesTableViewCell)
 					{
-						DebugLogFilesTableViewCell debugLogFilesTableViewCell = Cell as DebugLogFilesTableViewCell;
-						debugLogFilesTableViewCell.ShowLogsSize();
+						((DebugLogFilesTableViewCell)Cell).ShowLogsSize();
 					}
 					
 					// Is this our special cell?
@@ -192,20 +191,20 @@ namespace Proxy.Mono.IOS.Master
 
 			// Only the log files are shared, and with none there is nothing to share; listing
 			// order comes from the file system.
-			String[] MyDocsFiles = Directory.GetFiles (DDebugLogging.LogFileDirectory, "*.log");
-			if (MyDocsFiles.Length == 0)
+			String[] LogFiles = Directory.GetFiles (DDebugLogging.LogFileDirectory, "*.log");
+			if (LogFiles.Length == 0)
 				return;
 			// Takes 10 characters ending 13 before the end of the first file name. With a
 			// 30-character name, that is characters 7 to 16. Names shorter than 23 characters
 			// throw.
-			var CurDebugLoggingTime = MyDocsFiles[0].Substring (MyDocsFiles[0].Length - 23, 10);
+			var CurDebugLoggingTime = LogFiles[0].Substring (LogFiles[0].Length - 23, 10);
 			var SendLogFilesFileName = "LogFiles (" +  CurDebugLoggingTime + " " + UIDevice.CurrentDevice.Name + ").zip";
 			string SendLogFilesFilePath = DDebugLogging.LogFileDirectory + Path.DirectorySeparatorChar + SendLogFilesFileName;
 
 			GzipCompression gzip = new GzipCompression ();
 			// The archive is written into the same directory it zips, after the file list was
 			// taken, so it is not part of its own contents.
-			gzip.CompressFiles( false, SendLogFilesFilePath, MyDocsFiles );
+			gzip.CompressFiles( false, SendLogFilesFilePath, LogFiles );
 
 			// Delete logs directory
 			if (Directory.Exists (oldLogDirectoryPath))

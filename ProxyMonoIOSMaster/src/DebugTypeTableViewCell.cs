@@ -39,12 +39,12 @@ namespace Proxy.Mono.IOS.Master
 		private void DebugTypeEntry_ValueChanged(Object sender, EventArgs e)
 		{
 			// Called when the user selects a new logging type
-			NotifyDebugModuleEnableStateChanged(DebugTypeEntry.SelectedSegment);
+			NotifyDebugTypeEntryChanged(DebugTypeEntry.SelectedSegment);
 		}
 		#endregion
 
 		#region Public Events
-		private void NotifyDebugModuleEnableStateChanged (nint NewDebugType)
+		private void NotifyDebugTypeEntryChanged (nint NewDebugType)
 		{
 			// Did anyone register?
 			if (DebugTypeEntryChanged != null)

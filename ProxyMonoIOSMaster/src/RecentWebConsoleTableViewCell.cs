@@ -22,11 +22,9 @@ namespace Proxy.Mono.IOS.Master
 		{
 			set
 			{
-				string htmlCode = value;
-
 				// The description is shown as plain black text; any markup in it is not
 				// interpreted.
-				NSAttributedString attrString = new NSAttributedString(htmlCode,
+				NSAttributedString attrString = new NSAttributedString(value,
 					new NSStringAttributes { 
                                 ForegroundColor = UIColor.Black
                             });
