@@ -153,7 +153,6 @@ namespace Proxy.Mono.IOS.Master
 			{
 				this.Frame = DrawRect;
 				this.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
-				this.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
 				this.SetNeedsDisplay();
 				ex = false;
 			}
@@ -162,7 +161,6 @@ namespace Proxy.Mono.IOS.Master
 				CALayer layer = new CALayer();
 				layer.Frame = DrawRect;
 				layer.SetNeedsDisplay();
-				layer.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
 				layer.BackgroundColor = UIColor.FromPatternImage(new UIImage(SubImage)).CGColor;
 				foreach (CALayer Covered in Sublayers ?? new CALayer[0])
 				{

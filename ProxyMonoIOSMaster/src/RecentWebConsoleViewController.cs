@@ -84,8 +84,7 @@ namespace Proxy.Mono.IOS.Master
 			// of whichever console was opened last.
 			WrappedWebConsoleController.WebView.NavigationDelegate = new EventNavigationDelegate(
 				(esender, e) => {
-					string xURL = WrappedWebConsoleController.NavigatedHttpUri;
-					SelectedWebConsole.LastUrlLoaded = xURL;
+					SelectedWebConsole.LastUrlLoaded = WrappedWebConsoleController.NavigatedHttpUri;
 				},
 				(esender, e) => { });
 
