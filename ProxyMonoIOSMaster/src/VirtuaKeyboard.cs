@@ -249,7 +249,7 @@ namespace Proxy.Mono.IOS.Master
 			try {
 				// The tag is used as an index into keyDefinitions; an out-of-range tag is logged
 				// and the press is dropped.
-				keyDef = (NSDictionary)keyDefinitions.GetItem<NSDictionary>((nuint)buttonTag);
+				keyDef = keyDefinitions.GetItem<NSDictionary>((nuint)buttonTag);
 			} catch (Exception ex) {
 				System.Diagnostics.Debug.WriteLine ("'{0}' : Unable to parse keyboard definition item {1}", resourceName, buttonTag);
 				return;
@@ -308,10 +308,8 @@ namespace Proxy.Mono.IOS.Master
 			// The toggle state is flipped here on release, on top of any change made by
 			// ToggleButton's own touch handlers.
 			if (isToggle) {
-				UIButton curButton = (UIButton)sender;
-
-				(curButton as ToggleButton).ToggleState = !(curButton as ToggleButton).ToggleState;
-				toggleState = (curButton as ToggleButton).ToggleState;
+				(button as ToggleButton).ToggleState = !(button as ToggleButton).ToggleState;
+				toggleState = (button as ToggleButton).ToggleState;
 			}
 
 			info = new KeyInfo (id, vkCodeStr, charCode);
@@ -351,7 +349,7 @@ namespace Proxy.Mono.IOS.Master
 		private void GetKeyPosition(Int32 KeyTag, out Int32 Row, out Int32 Column)
 		{
 			// Out-of-range tags and unparsable values throw here; callers must pass a valid index.
-			NSDictionary keyDef = (NSDictionary)keyDefinitions.GetItem<NSDictionary>((nuint)KeyTag);
+			NSDictionary keyDef = keyDefinitions.GetItem<NSDictionary>((nuint)KeyTag);
 
 			Row = keyDef.ObjectForKey (UIKeys.Row) == null ? -1 : keyDef.ObjectForKey (UIKeys.Row).ToString ().ToInt ();
 			Column = keyDef.ObjectForKey (UIKeys.Column) == null ? -1 : keyDef.ObjectForKey (UIKeys.Column).ToString ().ToInt ();
@@ -414,14 +412,14 @@ namespace Proxy.Mono.IOS.Master
 		[MethodImplAttribute (MethodImplOptions.NoInlining)]
 		private void ParseKeyDefinitions(NSDictionary PropertyDict)
 		{
-			keyDefinitions = (NSArray)PropertyDict [UIKeys.Keys] as NSArray;
+			keyDefinitions = (NSArray)PropertyDict [UIKeys.Keys];
 
 			if (keyDefinitions == null)
 				return;
 			
 			for(nuint j=0;j<keyDefinitions.Count;j++)
 			{
-				NSDictionary keyDef = (NSDictionary)keyDefinitions.GetItem<NSDictionary>(j);
+				NSDictionary keyDef = keyDefinitions.GetItem<NSDictionary>(j);
 
 				int id = keyDef.ObjectForKey (UIKeys.Id).ToString ().ToInt ();
 				bool isToggle = keyDef.ObjectForKey (UIKeys.IsToggle).ToString ().ToBool ();
